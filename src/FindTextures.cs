@@ -21,7 +21,7 @@ namespace DarkEngineObjectConverterInterface
         {
             // Names in binary data have no quotes, so each hit is quoted on its own line and
             // matched again with the quoted pattern, giving the same form as FromEFile.
-            string pattern = @"(\w*\-*\+*\w*)+\.(gif|tga|pcx|png|dds)";
+            string pattern = @"([\w\-\+]*)\.(gif|tga|pcx|png|dds)";
             MatchCollection BinMatches = Regex.Matches(dataToSearch, pattern, RegexOptions.IgnoreCase);
             StringBuilder ReMatchText = new StringBuilder();
             foreach (Match foundTexture in BinMatches)

@@ -29,6 +29,8 @@ namespace DarkEngineObjectConverterInterface
             process.StartInfo.RedirectStandardInput = true;
             process.StartInfo.RedirectStandardError = true;
             process.Start();
+            // Error output is read and dropped as it comes, so a full pipe cannot block cmd.
+            process.BeginErrorReadLine();
             System.IO.StreamWriter sw = process.StandardInput;
 
             foreach (string command in listOfCommands)

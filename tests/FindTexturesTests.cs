@@ -4,6 +4,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace DarkEngineObjectConverterInterface
@@ -63,10 +64,13 @@ namespace DarkEngineObjectConverterInterface
             string file = NewFolder() + "chair.bin";
             byte[] name1 = Encoding.ASCII.GetBytes("wood-1.pcx");
             byte[] name2 = Encoding.ASCII.GetBytes("Stone.PNG");
+            // A long run of word characters with no extension after it must not stall the search.
+            byte[] noName = Encoding.ASCII.GetBytes(new string('x', 40) + ".");
             File.WriteAllBytes(file, new byte[] { 0, 0, 0x80 }.Concat(name1).Concat(new byte[] { 0, 0xff, 0xc3 })
-                .Concat(name2).Concat(new byte[] { 0, 0 }).ToArray());
-            Assert.Equal(new[] { "\"wood-1.pcx\"", "\"Stone.PNG\"" },
-                Values(FindTextures.FromBinFile(File.ReadAllText(file))));
+                .Concat(name2).Concat(new byte[] { 0 }).Concat(noName).Concat(new byte[] { 0, 0 }).ToArray());
+            Task<MatchCollection> search = Task.Run(() => FindTextures.FromBinFile(File.ReadAllText(file)));
+            Assert.True(search.Wait(10000));
+            Assert.Equal(new[] { "\"wood-1.pcx\"", "\"Stone.PNG\"" }, Values(search.Result));
         }
 
         [Fact]

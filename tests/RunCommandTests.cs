@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace DarkEngineObjectConverterInterface
@@ -18,7 +19,10 @@ namespace DarkEngineObjectConverterInterface
         public void ExecuteMultipleRunsItsLinesInOneShell()
         {
             string folder = FindTexturesTests.NewFolder();
-            RunCommand.ExecuteMultiple(new List<string> { "cd " + folder, "value=kept", "echo $value > out.txt" });
+            // Much error output must not block the shell.
+            Task run = Task.Run(() => RunCommand.ExecuteMultiple(new List<string> { "cd " + folder, "value=kept",
+                "head -c 200000 /dev/zero >&2", "echo $value > out.txt" }));
+            Assert.True(run.Wait(30000));
             Assert.Equal("kept\n", File.ReadAllText(folder + "out.txt"));
         }
     }
